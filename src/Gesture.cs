@@ -732,10 +732,9 @@ public class Gesture : MonoBehaviour
                     r += Vector2.Distance(hH, lH);
                     r += Vector2.Distance(mV, lV);
 
-                    // Centre is the mean of the four extreme points. The radius averages the
-                    // horizontal and vertical spans, so it equals the mean diameter: spans of 200
-                    // and 180 give 190.
-                    GestureCircle gt = new GestureCircle(c/4, r/2);
+                    // Centre is the mean of the four extreme points. The radius is half the mean
+                    // of the horizontal and vertical spans: spans of 200 and 180 give 95.
+                    GestureCircle gt = new GestureCircle(c/4, r/4);
                     broadcastOnICircle(gt);
                 }
             }

@@ -131,7 +131,7 @@ public class GestureTests
     }
 
     [Fact]
-    public void CircleReportsCentre()
+    public void CircleReportsCentreAndRadius()
     {
         var circles = new List<GestureCircle>();
         Gesture.OnCircle(circles.Add);
@@ -146,6 +146,7 @@ public class GestureTests
 
         GestureCircle circle = Assert.Single(circles);
         Assert.Equal("(400, 300)", circle.center.ToString());
+        Assert.Equal(100, circle.radius, 0.5f);
     }
 
     [Fact]
