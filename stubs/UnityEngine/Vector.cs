@@ -101,16 +101,9 @@ namespace UnityEngine
         public float y;
         public float z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
-
         public static implicit operator Vector3(Vector2 v)
         {
-            return new Vector3(v.x, v.y, 0);
+            return new Vector3 { x = v.x, y = v.y };
         }
 
         public static float Dot(Vector3 a, Vector3 b)
