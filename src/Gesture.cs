@@ -887,6 +887,8 @@ public class Gesture : MonoBehaviour
 		            touches[tID].sPosition = cPos;
 		            touches[tID].nextCollectDataTime = cTime + offsetTime;
 		            touches[tID].positions[touches[tID].positionsIndex++] = cPos;
+		            // Set at touch-down too, so a release before the first sample still sees one finger.
+		            touches[tID].maxFingers = Input.touchCount;
 
 		            touches[tID].maxVertical = cPos;
 		            touches[tID].minVertical = cPos;
