@@ -919,11 +919,11 @@ public class Gesture : MonoBehaviour
 
 		                if (touches[tID].positionsIndex > 2)
 		                {
-		                    // dir1 is the sample two steps back, so dir3 is the previous segment
+		                    // earlierPos is the sample two steps back, so dir3 is the previous segment
 		                    // and dir2 the current one; angle adds up the turning between them.
-		                    Vector2 dir1 = touches[tID].positions[touches[tID].positionsIndex - 3];
+		                    Vector2 earlierPos = touches[tID].positions[touches[tID].positionsIndex - 3];
 		                    Vector2 dir2 = cPos - sPos;
-		                    Vector2 dir3 = sPos - dir1;
+		                    Vector2 dir3 = sPos - earlierPos;
 
 		                    touches[tID].angle += Vector2.Angle(dir2, dir3);
 		                }
