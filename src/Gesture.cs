@@ -603,14 +603,14 @@ public class Gesture : MonoBehaviour
             Vector2 sVect = touches[tID].positions[i-2];
 
             Vector2 p = pVect - sVect;
-            Vector2 c2 = cVect - sVect;
+            Vector2 chord = cVect - sVect;
 
             // A stroke counts as zig-zag with at least 3 sharp turns (over 25 degrees) and at most
             // 3 samples heading backwards against the overall travel direction.
-            if(Vector2.Angle(p,c2) > 25)
+            if(Vector2.Angle(p,chord) > 25)
                 c++;
 
-            if (Vector2.Dot(c2, where) < 0)
+            if (Vector2.Dot(chord, where) < 0)
                 d++;
         }
 
